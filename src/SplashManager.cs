@@ -80,6 +80,9 @@ public class SplashManager : MonoBehaviour {
 			if (request.responseCode == 200) {
 				string csv = request.downloadHandler.text;
 				CsvRead (csv);
+			} else {
+				TextAsset csvFile = Resources.Load("csv/stagedata") as TextAsset;
+				CsvRead(csvFile.text);
 			}
 		}
 	}

@@ -1,4 +1,3 @@
-using admob;
 using DG.Tweening;
 using System.Collections;
 using UnityEngine;
