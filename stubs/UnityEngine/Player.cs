@@ -79,7 +79,7 @@ namespace UnityEngine
             string scene = pendingScene;
             pendingScene = null;
             foreach (GameObject g in objects.ToList())
-                if (g && g.transform.parent == null && !g.kept) g.DestroyNow();
+                if (g && g.transform.parent == null && !g.kept && !g.prefab) g.DestroyNow();
             objects.RemoveAll(g => !g);
             if (!Scenes.TryGetValue(scene, out Action build))
             {
