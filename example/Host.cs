@@ -23,7 +23,7 @@ public static class Host
         Player.Frame();
     }
 
-    public static void Wait(float seconds)
+    static void Wait(float seconds)
     {
         for (int i = (int)Math.Round(seconds * 60); i > 0; i--) Player.Frame();
     }

@@ -63,6 +63,17 @@ public static class Scenes
 
     static CanvasScaler Canvas() => With<CanvasScaler>("Canvas");
 
+    // The scene's camera and canvas, and its manager script with both set as the scene file sets them.
+    static T Managed<T>(string name) where T : Component, new()
+    {
+        Camera camera = MainCamera();
+        CanvasScaler scaler = Canvas();
+        T manager = With<T>(name);
+        Set(manager, "mainCamera", camera);
+        Set(manager, "canvasScaler", scaler);
+        return manager;
+    }
+
     static AudioSource Audio(GameObject go, string clip)
     {
         var audio = go.AddComponent<AudioSource>();
@@ -89,11 +100,7 @@ public static class Scenes
 
     static void Title()
     {
-        Camera camera = MainCamera();
-        CanvasScaler scaler = Canvas();
-        var manager = With<TitleManager>("TitleManager");
-        manager.mainCamera = camera;
-        Set(manager, "canvasScaler", scaler);
+        var manager = Managed<TitleManager>("TitleManager");
         float y = 0;
         foreach (string name in new[] { "Object1", "Object2", "Object3", "Object4", "Object5", "Tsu", "Mi", "Ki", "Tsu2", "Mu", "Logo" })
             Obj(name, 0, y += 0.2f);
@@ -124,14 +131,9 @@ public static class Scenes
 
     static void StageSelect()
     {
-        Camera camera = MainCamera();
-        CanvasScaler scaler = Canvas();
-        var manager = With<StageSelectManager>("StageSelectManager");
-        GameObject stageBase = Obj("StageBase", 0, 0, scaler.transform);
-        manager.baseObject = stageBase;
+        var manager = Managed<StageSelectManager>("StageSelectManager");
+        manager.baseObject = Obj("StageBase", 0, 0, GameObject.Find("Canvas").transform);
         manager.StageButton = Resources.Load("Prefabs/StageButton") as GameObject;
-        manager.mainCamera = camera;
-        Set(manager, "canvasScaler", scaler);
         With<CanvasRenderer>("StageNumberText", 0, 500).gameObject.AddComponent<Text>();
         Button<StageSelectButton>("StageNextButton", b => b.NextButtonClick, 250, 500).AddComponent<CanvasRenderer>();
         Button<StageSelectButton>("StageBackButton", b => b.PreviousButtonClick, -250, 500).AddComponent<CanvasRenderer>();
@@ -140,15 +142,10 @@ public static class Scenes
 
     static void Game()
     {
-        Camera camera = MainCamera();
-        CanvasScaler scaler = Canvas();
-        GameObject creator = Obj("createBlock");
-        creator.AddComponent<AudioSource>();
-        var create = creator.AddComponent<createBlock>();
-        create.mainCamera = camera;
+        var create = Managed<createBlock>("createBlock");
+        create.gameObject.AddComponent<AudioSource>();
         create.SoundTimer = Clip("se_timer");
         create.SoundStar = Clip("se_star");
-        Set(create, "canvasScaler", scaler);
         With<Text>("StageNumberText", 0, 800);
         With<Text>("TimerText", 300, 800);
         for (int i = 0; i < 8; i++)
@@ -174,11 +171,7 @@ public static class Scenes
 
     static void Result()
     {
-        Camera camera = MainCamera();
-        CanvasScaler scaler = Canvas();
-        var manager = With<ResultManager>("ResultManager");
-        manager.mainCamera = camera;
-        Set(manager, "canvasScaler", scaler);
+        var manager = Managed<ResultManager>("ResultManager");
         With<Image>("rank_image");
         With<Text>("stagerankText");
         With<Image>("rank_kurai_image");

@@ -35,12 +35,6 @@ namespace UnityEngine
             if (go) go.transform.root.gameObject.kept = true;
         }
 
-        public static void Destroy(Object target)
-        {
-            if (target is GameObject go) go.DestroyNow();
-            else if (target is Component c) { c.destroyed = true; c.gameObject.components.Remove(c); }
-        }
-
         public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
@@ -127,7 +121,6 @@ namespace UnityEngine
         }
 
         public override string name { get => objectName; set => objectName = value; }
-        public GameObject gameObject => this;
         public bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
         public void SetActive(bool value) => activeSelf = value;
 
@@ -186,7 +179,7 @@ namespace UnityEngine
         public bool enabled = true;
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         Vector3 local, scale = Vector3.one, euler;
         internal readonly List<Transform> children = new List<Transform>();
@@ -220,7 +213,6 @@ namespace UnityEngine
         }
 
         public Transform Find(string childName) => children.FirstOrDefault(c => Alive(c) && c.name == childName);
-        public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 
         internal void CopyFrom(Transform t) { local = t.local; scale = t.scale; euler = t.euler; }
     }

@@ -84,7 +84,6 @@ namespace UnityEngine
         public static void SetString(string key, string value) => Values[key] = JsonSerializer.SerializeToElement(value);
         public static bool HasKey(string key) => Values.ContainsKey(key);
         public static void DeleteKey(string key) => Values.Remove(key);
-        public static void DeleteAll() => Values.Clear();
         public static void Save() => File.WriteAllText(FilePath, JsonSerializer.Serialize(Values));
         // Forgets what is in memory, so the file is read again, as at a new start.
         public static void Reload() => values = null;
