@@ -112,9 +112,9 @@ public class ResultManager : MonoBehaviour
         string key = ConvertLevelDialogToString(CurrentLevel);
         if(IsClear && !GlobalParams.IsCamouflage)
         {
-            // Only levels 3 to 5 after stage 4 qualify, and the per-level PlayerPrefs key makes
+            // Only levels 3 to 6 after stage 4 qualify, and the per-level PlayerPrefs key makes
             // the dialog appear once per level.
-            if(CurrentLevel > 2 && CurrentLevel < 6 && CurrentStage > 4)
+            if(CurrentLevel > 2 && CurrentLevel < 7 && CurrentStage > 4)
             {
                 bool isDispDialog = PlayerPrefs.GetInt(key,0)>=1;
                 if(!isDispDialog)

@@ -49,11 +49,11 @@ public class ResultTests
     }
 
     [Fact]
-    public void TheReviewDialogShowsOnceAfterStageFourOfLevelsThreeToFiveAndYesReleasesTheNextLevel()
+    public void TheReviewDialogShowsOnceAfterStageFourOfLevelsThreeToSixAndYesReleasesTheNextLevel()
     {
         ToResult(true, 3, 4);
         Assert.False(DialogShown());
-        foreach (var (clear, level) in new[] { (true, 2), (true, 6), (false, 3) })
+        foreach (var (clear, level) in new[] { (true, 2), (true, 7), (false, 3) })
         {
             ResultManager.IsClear = clear;
             ResultManager.CurrentLevel = level;
@@ -80,6 +80,14 @@ public class ResultTests
         Assert.False(DialogShown());
 
         Game.Run("load Difficult", "click LevelButton4", "wait 0.1");
+        Assert.Equal("StageSelect", Game.Scene);
+
+        ResultManager.CurrentLevel = 6;
+        Game.Run("load Result", "wait 0.1");
+        Assert.True(DialogShown());
+        Game.Run("click ReleaseYesButton");
+        Assert.Equal(1, PlayerPrefs.GetInt(GlobalParams.ULTIMATE_RELEASE_KEY));
+        Game.Run("load Difficult", "click LevelButton7", "wait 0.1");
         Assert.Equal("StageSelect", Game.Scene);
     }
 
