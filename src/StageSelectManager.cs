@@ -81,7 +81,7 @@ public class StageSelectManager : MonoBehaviour {
 		}
 
 		GameObject input = (GameObject)Resources.Load ("Prefabs/StageButton");
-		Instantiate (input, baseObject.transform);
+		input = Instantiate (input, baseObject.transform);
 		input.GetComponent <CanvasRenderer>().SetAlpha(0f);
 		input.GetComponent<Transform> ().localScale = new Vector3(0,0);
 		input.GetComponent<StageButton>().Init(0,0);

@@ -136,6 +136,8 @@ public class MenuTests
         Assert.Equal("1 / 2", Game.Get<Text>("StageNumberText").text);
         Assert.Equal(0f, Game.Get<CanvasRenderer>("StageBackButton").GetAlpha());
         Assert.Equal(Vector3.zero, GameObject.Find("button21").transform.localScale);
+        Assert.Equal(Vector3.zero, GameObject.Find("StageButton(Clone)").transform.localScale);
+        Assert.Equal(Vector3.one, (Resources.Load("Prefabs/StageButton") as GameObject).transform.localScale);
 
         Game.Run("click StageBackButton", "click StageNextButton", "click StageNextButton", "wait 0.5");
         Assert.Equal("2 / 2", Game.Get<Text>("StageNumberText").text);
