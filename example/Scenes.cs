@@ -134,7 +134,7 @@ public static class Scenes
         var manager = Managed<StageSelectManager>("StageSelectManager");
         manager.baseObject = Obj("StageBase", 0, 0, GameObject.Find("Canvas").transform);
         manager.StageButton = Resources.Load("Prefabs/StageButton") as GameObject;
-        With<CanvasRenderer>("StageNumberText", 0, 500).gameObject.AddComponent<Text>();
+        With<CanvasRenderer>("StageNumberText", 0, 500, GameObject.Find("Canvas").transform).gameObject.AddComponent<Text>();
         Button<StageSelectButton>("StageNextButton", b => b.NextButtonClick, 250, 500).AddComponent<CanvasRenderer>();
         Button<StageSelectButton>("StageBackButton", b => b.PreviousButtonClick, -250, 500).AddComponent<CanvasRenderer>();
         Button<StageSelectButton>("BackButton", b => b.BackButtonClick, -400, 800);

@@ -92,7 +92,7 @@ public class StageSelectManager : MonoBehaviour {
 
 		if (maxPage == 1) {
 			GameObject.Find("StageNextButton").GetComponent<CanvasRenderer>().SetAlpha(0f);
-			GameObject.Find ("StageNumberText").GetComponent<CanvasRenderer> ().SetAlpha (0f);
+			GameObject.Find ("Canvas/StageNumberText").GetComponent<CanvasRenderer> ().SetAlpha (0f);
 		}
 
 		GameObject gameObj = GameObject.Find("GameBGMObject");
@@ -205,7 +205,7 @@ public class StageSelectManager : MonoBehaviour {
 	}
 
 	void PageUpdate(){
-		Text text = GameObject.Find ("StageNumberText").GetComponent<Text> ();
+		Text text = GameObject.Find ("Canvas/StageNumberText").GetComponent<Text> ();
 		text.text = currentPage + " / " + maxPage;
 		for (int i = 1; i <= 20; i++) {
 			string name = "button" + ((currentPage - 1) * 20 + i);

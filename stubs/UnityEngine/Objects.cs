@@ -125,7 +125,19 @@ namespace UnityEngine
         public void SetActive(bool value) => activeSelf = value;
 
         public static GameObject Find(string name) =>
-            Player.objects.FirstOrDefault(g => Alive(g) && !g.prefab && g.name == name && g.activeInHierarchy);
+            Player.objects.FirstOrDefault(g => Alive(g) && !g.prefab && OnPath(g.transform, name) && g.activeInHierarchy);
+
+        // A name with '/' is a path of parents down to the object; a leading '/' starts at a root.
+        static bool OnPath(Transform t, string path)
+        {
+            string[] names = path.Split('/');
+            for (int i = names.Length - 1; i >= 0; i--, t = t ? t.parent : null)
+            {
+                if (i == 0 && names[0].Length == 0) return !t;
+                if (!t || t.name != names[i]) return false;
+            }
+            return true;
+        }
 
         public T GetComponent<T>() where T : class => components.FirstOrDefault(c => c is T && Alive(c)) as T;
 
