@@ -85,6 +85,7 @@ public class SplashManager : MonoBehaviour {
 				CsvRead(csvFile.text);
 			}
 		}
+		request.Dispose();
 	}
 
 	/*
@@ -118,6 +119,7 @@ public class SplashManager : MonoBehaviour {
                 JsonRead (csvFile.text);
 			}
 		}
+		request.Dispose();
 	}
 
 	private void JsonRead(string json){

@@ -6,6 +6,7 @@ using UnityEngine.SceneManagement;
 
 public class StartButton : MonoBehaviour, ISelectHandler, IPointerUpHandler
 {
+    static GoogleMobileAds.Api.BannerView bannerView;
 
     public void OnClick()
     {
@@ -23,7 +24,9 @@ public class StartButton : MonoBehaviour, ISelectHandler, IPointerUpHandler
        
         GoogleMobileAds.Api.AdSize size = new GoogleMobileAds.Api.AdSize(w, h);
 
-        var bannerView = new GoogleMobileAds.Api.BannerView("ca-app-pub-XXXXXXXXXXXXXXXX/XXXXXXXXXX", size, x, y);
+        if (bannerView != null)
+            bannerView.Destroy();
+        bannerView = new GoogleMobileAds.Api.BannerView("ca-app-pub-XXXXXXXXXXXXXXXX/XXXXXXXXXX", size, x, y);
         GoogleMobileAds.Api.AdRequest request = new GoogleMobileAds.Api.AdRequest.Builder().AddTestDevice("SIMULATOR").Build();
         bannerView.LoadAd(request);
     }

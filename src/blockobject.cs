@@ -359,7 +359,7 @@ public class blockobject : MonoBehaviour
             {
                 targetRotateAngle = transform.localEulerAngles.z + RotateAngle;
                 currentStatus |= status.moveRotate;
-                transform.DORotate(new Vector3(1f, 1f, targetRotateAngle), 0.05f).OnStepComplete(() =>
+                transform.DORotate(new Vector3(0f, 0f, targetRotateAngle), 0.05f).OnStepComplete(() =>
                 {
                     currentStatus &= ~status.moveRotate;
                 });

@@ -111,6 +111,7 @@ namespace GoogleMobileAds.Api
         public void LoadAd(AdRequest request) => Set(true, "LoadAd: loaded and shown");
         public void Show() => Set(true, "Show");
         public void Hide() => Set(false, "Hide");
+        public void Destroy() => Set(false, "Destroy");
 
         private void Set(bool shown, string what)
         {

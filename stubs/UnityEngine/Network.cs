@@ -16,7 +16,7 @@ namespace UnityEngine.Networking
 
     public class UnityWebRequestAsyncOperation : AsyncOperation { }
 
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         public string url { get; private set; }
         public bool isNetworkError { get; private set; }
@@ -44,6 +44,9 @@ namespace UnityEngine.Networking
             }
             return new UnityWebRequestAsyncOperation { isDone = true };
         }
+
+        // Send keeps no connection open, so there is nothing more to release.
+        public void Dispose() { }
     }
 }
 
