@@ -127,15 +127,12 @@ namespace UnityEngine
         public static GameObject Find(string name) =>
             Player.objects.FirstOrDefault(g => Alive(g) && !g.prefab && OnPath(g.transform, name) && g.activeInHierarchy);
 
-        // A name with '/' is a path of parents down to the object; a leading '/' starts at a root.
+        // A name with '/' is a path of parent names down to the object.
         static bool OnPath(Transform t, string path)
         {
             string[] names = path.Split('/');
-            for (int i = names.Length - 1; i >= 0; i--, t = t ? t.parent : null)
-            {
-                if (i == 0 && names[0].Length == 0) return !t;
+            for (int i = names.Length - 1; i >= 0; i--, t = t.parent)
                 if (!t || t.name != names[i]) return false;
-            }
             return true;
         }
 
