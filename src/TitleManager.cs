@@ -121,13 +121,13 @@ public class TitleManager : MonoBehaviour
         object5 = GameObject.Find("Object5").GetComponent<Transform>();
 
         float delay = 0.3f;
-        Sequence seqObject4 = DOTween.Sequence()
+        Sequence seqObject2 = DOTween.Sequence()
             .Append(object2.DOLocalMoveY(-0.6f, 0.4f).SetDelay(delay).SetEase(Ease.InQuad))
             .Join(object2.DOLocalRotate(new Vector3(0, 0, -35), 0.4f))
             .Append(object2.DOLocalMoveY(-0.55f, 0.1f).SetEase(Ease.InQuad))
             .Append(object2.DOLocalMoveY(-0.65f, 0.1f).SetEase(Ease.InQuad));
 
-        Sequence seqObject5 = DOTween.Sequence()
+        Sequence seqObject1 = DOTween.Sequence()
             .Append(object1.DOLocalRotate(new Vector3(0, 0, -10), 0.1f).SetDelay(delay + 0.4f))
             .Append(object1.DOLocalRotate(new Vector3(0, 0, 0), 0.1f));
 
@@ -137,23 +137,23 @@ public class TitleManager : MonoBehaviour
             .Append(object3.DOLocalMoveY(0.28f, 0.1f).SetEase(Ease.InQuad))
             .Append(object3.DOLocalMoveY(0.18f, 0.1f).SetEase(Ease.InQuad));
 
-        Sequence seqObject2 = DOTween.Sequence()
+        Sequence seqObject4 = DOTween.Sequence()
             .Append(object4.DOLocalMoveY(0.58f, 0.4f).SetDelay(delay + 0.4f).SetEase(Ease.InQuad))
             .Join(object4.DOLocalRotate(new Vector3(0, 0, 5), 0.4f))
             .Append(object4.DOLocalMoveY(0.68f, 0.1f).SetEase(Ease.InQuad))
             .Append(object4.DOLocalMoveY(0.58f, 0.1f).SetEase(Ease.InQuad));
 
-        Sequence seqObject1 = DOTween.Sequence()
+        Sequence seqObject5 = DOTween.Sequence()
             .Append(object5.DOLocalMoveY(1.13f, 0.4f).SetDelay(delay + 0.6f).SetEase(Ease.InQuad))
             .Join(object5.DOLocalRotate(new Vector3(0, 0, 5), 0.4f))
             .Append(object5.DOLocalMoveY(1.23f, 0.1f).SetEase(Ease.InQuad))
             .Append(object5.DOLocalMoveY(1.13f, 0.1f).SetEase(Ease.InQuad));
 
-        seqObject5.Play();
-        seqObject4.Play();
-        seqObject3.Play();
-        seqObject2.Play();
         seqObject1.Play();
+        seqObject2.Play();
+        seqObject3.Play();
+        seqObject4.Play();
+        seqObject5.Play();
     }
     //****************************************
     // ロゴの初期アニメーション
@@ -222,9 +222,8 @@ public class TitleManager : MonoBehaviour
         DOVirtual.DelayedCall(1.55f, () => {
             if (GlobalParams.isSound)
             {
-                AudioClip otogo = Resources.Load("Sound/se_title", typeof(AudioClip)) as AudioClip;
                 AudioSource SE = gameObject.AddComponent<AudioSource>();
-                SE.clip = otogo;
+                SE.clip = Resources.Load("Sound/se_title", typeof(AudioClip)) as AudioClip;
                 SE.Play();
             }
         });
