@@ -38,23 +38,23 @@ public class StageSelectManager : MonoBehaviour {
 
 		GameObject canvas = GameObject.Find ("Canvas");
 		maxPage = (MaxStage - 1) / 20 + 1;
-		int star = 0;
+		int releaseCount = 0;
 		for (int i = 0; i < MaxStage; i++) {
 			if (stars [i] > 0) {
-				star = i + 1;
+				releaseCount = i + 1;
 			}
 		}
-		star += 3;
+		releaseCount += 3;
 		int defaultPage = -1;
 		for (int i = 0; i < maxPage; i++) {
 			int max = (MaxStage - i * 20 < 20) ? MaxStage - i * 20 : 20;
 			for (int j = 0; j < max; j++) {
 
-				float[] rows = { -1446f, -1290f, -1137f, -986f };
-				float[] cols = { 287f, 139f, -12f, -163f, -313f };
+				float[] cols = { -1446f, -1290f, -1137f, -986f };
+				float[] rows = { 287f, 139f, -12f, -163f, -313f };
 
-				Vector3 position = new Vector3 (rows [j % 4] + i * 640, cols [j / 4]);
-				GameObject button = (GameObject)Instantiate (StageButton,
+				Vector3 position = new Vector3 (cols [j % 4] + i * 640, rows [j / 4]);
+				GameObject button = Instantiate (StageButton,
 					                    position,
 					                    Quaternion.identity, baseObject.transform);   
 
@@ -62,7 +62,7 @@ public class StageSelectManager : MonoBehaviour {
 
 				button.transform.localPosition = position;
 				int num = i * 20 + j;
-				bool isRelease = (num < star) ? true : false;
+				bool isRelease = (num < releaseCount) ? true : false;
 				if(GlobalParams.isDebug)
 				{
 					isRelease = true;
