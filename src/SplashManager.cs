@@ -102,11 +102,11 @@ public class SplashManager : MonoBehaviour {
 		{
 			Debug.Log (request.error);
 
-			/* ファイル取得失敗時はローカルのCsvファイルを読み込む */
-			TextAsset csvFile = Resources.Load("csv/tsumiki_ad") as TextAsset;
+			/* ファイル取得失敗時はローカルのJsonファイルを読み込む */
+			TextAsset jsonFile = Resources.Load("csv/tsumiki_ad") as TextAsset;
 
             Debug.Log("Json取得失敗");
-            JsonRead (csvFile.text);
+            JsonRead (jsonFile.text);
 		}
 		else
 		{
@@ -114,9 +114,9 @@ public class SplashManager : MonoBehaviour {
 				string json = request.downloadHandler.text;
 				JsonRead (json);
 			} else {
-				TextAsset csvFile = Resources.Load("csv/tsumiki_ad") as TextAsset;
+				TextAsset jsonFile = Resources.Load("csv/tsumiki_ad") as TextAsset;
                 Debug.Log("Json取得失敗");
-                JsonRead (csvFile.text);
+                JsonRead (jsonFile.text);
 			}
 		}
 		request.Dispose();
@@ -131,10 +131,10 @@ public class SplashManager : MonoBehaviour {
         GlobalParams.DispResultInterstitialCount = (int)result ["result_interstitial_count"];
         GlobalParams.DispGameRectangleCount = (int)result ["gameRectangle_count"];
 
-        JsonData gameRectangleJson = result ["game_banner"];
-        GlobalParams.IsFooterAdmob = AdLottery((int)gameRectangleJson["admob"], (int)gameRectangleJson["adgeneration"]);
-        JsonData gameRectangleGameJson = result ["game_rectangle"];
-        GlobalParams.IsGameRectangleAdmob = AdLottery((int)gameRectangleGameJson["admob"], (int)gameRectangleGameJson["adgeneration"]);
+        JsonData gameBannerJson = result ["game_banner"];
+        GlobalParams.IsFooterAdmob = AdLottery((int)gameBannerJson["admob"], (int)gameBannerJson["adgeneration"]);
+        JsonData gameRectangleJson = result ["game_rectangle"];
+        GlobalParams.IsGameRectangleAdmob = AdLottery((int)gameRectangleJson["admob"], (int)gameRectangleJson["adgeneration"]);
 
         JsonData resultRectangleJson = result["result_rectangle"];
         GlobalParams.IsResultRectangleAdmob = AdLottery((int)resultRectangleJson["admob"], (int)resultRectangleJson["adgeneration"]);
@@ -220,7 +220,7 @@ public class SplashManager : MonoBehaviour {
 
     void SetADGRectangle()
     {
-        int leftRight = (int)((float)Screen.width / 32f * 1f);
+        int leftRight = (int)(Screen.width / 32f * 1f);
         int footer = Screen.height / 9;
         int header = Screen.height / 2;
 
@@ -235,7 +235,7 @@ public class SplashManager : MonoBehaviour {
     void SetADGGameRectangle()
     {
         ADGUnityGameRectSDK.AdType = "RECT";
-        int leftRight = (int)((float)Screen.width / 32f * 1f);
+        int leftRight = (int)(Screen.width / 32f * 1f);
         int footer = Screen.height / 6;
         int header = Screen.height / 5 * 2;
 
