@@ -14,9 +14,9 @@ public class ResultBGM : MonoBehaviour
     void Start()
     {
          // AudioSource コンポーネントを取得し、変数に格納
-        AudioSource s =  GameObject.Find("SoundObject").GetComponent<AudioSource>();
-        s.volume = 0.0f;
-        s.Stop();
+        AudioSource bgm =  GameObject.Find("SoundObject").GetComponent<AudioSource>();
+        bgm.volume = 0.0f;
+        bgm.Stop();
         Audio = GameObject.Find("ResultBGM").GetComponent<AudioSource>();
         if(!Audio.isPlaying && ResultManager.IsClear)
         {

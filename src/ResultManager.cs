@@ -51,8 +51,8 @@ public class ResultManager : MonoBehaviour
         //失敗時の処理
         if (!IsClear)
         {
-            var clearImage = Resources.Load<Sprite>("Textures/Result/img_faild");
-            GameObject.Find("result_image").GetComponent<Image>().sprite = clearImage;
+            var failImage = Resources.Load<Sprite>("Textures/Result/img_faild");
+            GameObject.Find("result_image").GetComponent<Image>().sprite = failImage;
             var nextButtonImage = Resources.Load<Sprite>("Textures/Result/btn_retry_large");
             var nextButton = GameObject.Find("NextButton").GetComponent<Button>();
             nextButton.GetComponent<Image>().sprite = nextButtonImage;

@@ -45,13 +45,13 @@ public class StageButton : MonoBehaviour, ISelectHandler ,IPointerUpHandler {
 		Image star1 = this.transform.Find("Star1").GetComponent<Image>();
 		Image star2 = this.transform.Find("Star2").GetComponent<Image>();
 		Image star3 = this.transform.Find("Star3").GetComponent<Image>();
-		Texture2D tex1 = Resources.Load("Textures/StageSelect/icon_star_off") as Texture2D;
-		Texture2D tex2 = Resources.Load("Textures/StageSelect/icon_star_on") as Texture2D;
-		Sprite sp1 = Sprite.Create(tex1, new Rect(0, 0, tex1.width, tex1.height), Vector2.zero);
-		Sprite sp2 = Sprite.Create(tex2, new Rect(0, 0, tex2.width, tex2.height), Vector2.zero);
-		star1.sprite = (star >= 1) ? sp2 : sp1;
-		star2.sprite = (star >= 2) ? sp2 : sp1;
-		star3.sprite = (star >= 3) ? sp2 : sp1;
+		Texture2D texOff = Resources.Load("Textures/StageSelect/icon_star_off") as Texture2D;
+		Texture2D texOn = Resources.Load("Textures/StageSelect/icon_star_on") as Texture2D;
+		Sprite spOff = Sprite.Create(texOff, new Rect(0, 0, texOff.width, texOff.height), Vector2.zero);
+		Sprite spOn = Sprite.Create(texOn, new Rect(0, 0, texOn.width, texOn.height), Vector2.zero);
+		star1.sprite = (star >= 1) ? spOn : spOff;
+		star2.sprite = (star >= 2) ? spOn : spOff;
+		star3.sprite = (star >= 3) ? spOn : spOff;
 
 		this.transform.Find ("StageNumberText").GetComponent<Text> ().text = 
 			(stageNumber + GlobalParams.BaseStageNum[StageSelectManager.LevelNumber - 1]).ToString ("00");
