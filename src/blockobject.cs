@@ -330,11 +330,7 @@ public class blockobject : MonoBehaviour
         }
         clickPosition = Input.mousePosition;
 
-        float tmpDis;
-
-        tmpDis = Mathf.Abs(clickPosition.x - touchDownPosition.x) + Mathf.Abs(clickPosition.y - touchDownPosition.y);
-
-        if (tmpDis > 30)
+        if (Mathf.Abs(clickPosition.x - touchDownPosition.x) + Mathf.Abs(clickPosition.y - touchDownPosition.y) > 30)
         {
             transform.DOScale(new Vector3(1f, 1f), 0.05f);
             transform.position = Camera.main.ScreenToWorldPoint(new Vector3(clickPosition.x, clickPosition.y + Screen.height / 5.6f, 10f));

@@ -252,7 +252,7 @@ public class createBlock : MonoBehaviour
         //クリア
         isTimerStart = false;
         TitleSoundObject.Audio.volume = 0.35f;
-        Audio.PlayOneShot(SoundTimer as AudioClip);
+        Audio.PlayOneShot(SoundTimer);
 
         StartCoroutine("LoadScreenshot");
 
@@ -425,7 +425,7 @@ public class createBlock : MonoBehaviour
 
         DOVirtual.DelayedCall(delay, delegate
         {
-            Audio.PlayOneShot(SoundStar as AudioClip);
+            Audio.PlayOneShot(SoundStar);
         }, true);
     }
 
@@ -465,8 +465,7 @@ public class createBlock : MonoBehaviour
                 GameObject tapped_block = GameObject.Find("block_" + i + "(Clone)");
                 if (tapped_block)
                 {
-                    blockobject block = tapped_block.GetComponent<blockobject>();
-                    return block;
+                    return tapped_block.GetComponent<blockobject>();
                 }
                 break;
             }
