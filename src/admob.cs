@@ -28,11 +28,11 @@ public class admob : MonoBehaviour
         string ad_unit_id = "YOUR_BANNER_AD_UNIT_ID";
         // The banner is held only in a local variable, so nothing in this class can show, hide or
         // destroy it later.
-        BannerView m_banner = new BannerView(ad_unit_id, AdSize.Banner, AdPosition.Bottom);
+        BannerView banner = new BannerView(ad_unit_id, AdSize.Banner, AdPosition.Bottom);
         AdRequest request = new AdRequest.Builder()
         .AddTestDevice("SIMULATOR")
         .Build();
-        m_banner.LoadAd(request);
+        banner.LoadAd(request);
     }
 
     public static void RequestRectangleBanner(bool isGame)
@@ -72,14 +72,14 @@ public class admob : MonoBehaviour
         // AddTestDevice marks the simulator as a test device for these requests.
         AdRequest request = new AdRequest.Builder().AddTestDevice("SIMULATOR").Build();
 
-        TopInterstitial.OnAdClosed += (object handler,EventArgs EventArgs) => 
+        TopInterstitial.OnAdClosed += (object sender,EventArgs args) => 
         {
             // The closed ad is destroyed and a new one is requested into the same static field, so
-            // ResultManager's later Show uses the replacement.
+            // TitleManager's later Show uses the replacement.
             TopInterstitial.Destroy();
             RequestTopInterstitial();
         };
-        TopInterstitial.OnAdLoaded += (object handler, EventArgs EventArgs) =>
+        TopInterstitial.OnAdLoaded += (object sender, EventArgs args) =>
         {
             
         };
@@ -92,12 +92,12 @@ public class admob : MonoBehaviour
         ResultInterstitial = new InterstitialAd(ad_unit_id);
         AdRequest request = new AdRequest.Builder().AddTestDevice("SIMULATOR").Build();
 
-        ResultInterstitial.OnAdClosed += (object handler,EventArgs EventArgs) => 
+        ResultInterstitial.OnAdClosed += (object sender,EventArgs args) => 
         {
             ResultInterstitial.Destroy();
             RequestResultInterstitial();
         };
-        ResultInterstitial.OnAdLoaded += (object handler, EventArgs EventArgs) =>
+        ResultInterstitial.OnAdLoaded += (object sender, EventArgs args) =>
         {
             
         };
